@@ -1,0 +1,7 @@
+public enum BtAction
+{
+	OUT,
+	OVER,
+	PRESSED,
+	RELEASED
+}

@@ -1,0 +1,51 @@
+using UnityEngine;
+
+[RequireComponent (typeof(Camera))]
+public class GetLevelSnapshot : MonoBehaviour {
+	
+	public TotemEffectsSingleton singleton;
+	protected bool gotit = false;
+	protected int gotitloop = 0;
+	private bool started = false;
+	
+	public bool ready { get { return gotit; } }
+	
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+		if(!started && singleton!=null) {
+			singleton.renderedTexture = new Texture2D (Screen.width, Screen.height,TextureFormat.ARGB32,false);
+			Debug.LogWarning(singleton.renderTexture.Create());
+			
+			started = true;
+		}
+	}
+	
+	void OnRenderImage(RenderTexture source, RenderTexture destination) {
+		
+		if(gotit || !started) {
+			Graphics.Blit(source,destination);
+			return;	
+		}
+		
+		RenderTexture blurBuffer = RenderTexture.GetTemporary (source.width, source.height, 1001);
+		
+		Graphics.Blit(blurBuffer, singleton.renderTexture);
+		
+		singleton.renderedTexture.ReadPixels(new Rect(0, 0, source.width, source.height), 0, 0);
+		singleton.renderedTexture.Apply();
+		
+		RenderTexture.ReleaseTemporary (blurBuffer);
+		
+		Graphics.Blit (source, destination);
+		
+		gotitloop++;
+		
+		if(gotitloop > 2) gotit = true;
+	}
+}

@@ -1,0 +1,49 @@
+using UnityEngine;
+
+public class GroundReplacer : MonoBehaviour
+{
+	public PhysicMaterial[] bgmaterials;
+	private int bg9 = 0;
+	bool plaid = true;
+	
+	 void Start ()
+	{
+		int bg_index = 0;
+		
+	    TotemDeluxeGame tdg = GameObject.Find ("_game").GetComponent <TotemDeluxeGame>();
+		if(tdg.level_type == LevelType.MAIN)
+		{
+			if (tdg.level_number > 38) {
+			   bg_index = 5;
+		    } else if (tdg.level_number > 28) {
+			   bg_index = 4;
+			} else if (tdg.level_number > 18) {
+			   bg_index = 3;
+			} else if (tdg.level_number > 10) {
+			   bg_index = 2;
+			} else if (tdg.level_number > 5) {
+			
+				bg_index = 1;
+		    }
+			
+		    Debug.Log ("LEVEL NUMBER TTTTTTTTTTTT: " + tdg.level_number);
+		}
+	    else
+		{
+			bg_index = tdg.bg_select;
+		}
+
+	    bg9 = bg_index;
+		collider.material = bgmaterials[bg_index];
+	}
+	
+	void Update ()
+	{
+		if(plaid) 
+		{
+		  PackedSprite rico = GetComponent <PackedSprite>();
+		  rico.PlayAnim(bg9,0);
+			plaid = false;
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IFlowComponent{
+
+	void Input();
+	void Output();
+}

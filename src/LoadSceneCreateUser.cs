@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public enum ObjectType {
+	ALL,
+	LAYER,
+	TAG,
+	LIST,
+	NONE,
+}
+
+public enum TriggerBehavior
+{
+	ENTER,
+	LEAVE,
+	ENTERLEAVE,
+	STAY,
+}
