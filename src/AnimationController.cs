@@ -18,7 +18,7 @@ public class AnimationController : MonoBehaviour {
 	void Start () {
 		game = GameObject.FindGameObjectWithTag("GameController").GetComponent<TotemDeluxeGame>();
 		
-		if(game.level_type == LevelType.QUEST) {
+		if(game.level_type == TotemLevelType.MISSION) {
 			if(game.level_number > 38) {
 				children[5].active = true;
 			} else if(game.level_number > 28) {

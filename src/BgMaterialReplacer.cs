@@ -8,7 +8,7 @@ public class BgMaterialReplacer : MonoBehaviour {
 		int mindex = 0;
 		TotemDeluxeGame game = GameObject.Find("_game").GetComponent<TotemDeluxeGame>();
 		
-		if(game.level_type == LevelType.QUEST) {
+		if(game.level_type == TotemLevelType.MISSION) {
 			if(game.level_number > 38) {
 				mindex = 5;
 			} else if(game.level_number > 28) {

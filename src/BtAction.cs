@@ -1,5 +1,6 @@
 public enum BtAction
 {
+	NONE,
 	OUT,
 	OVER,
 	PRESSED,

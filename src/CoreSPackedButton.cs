@@ -76,7 +76,7 @@ public class CoreSPackedButton : MonoBehaviour, ISpriteButton {
     			go.SendMessage(function_to_exec, sender_int, SendMessageOptions.DontRequireReceiver);
     		} else if(this.send_variable == ButtonOutputInfo.STRING) {
     			go.SendMessage(function_to_exec, sender_string, SendMessageOptions.DontRequireReceiver);
-    		} else 	if(this.send_variable == ButtonOutputInfo.SENDER) {
+    		} else 	if(this.send_variable == ButtonOutputInfo.THIS_GAMEOBJ) {
     			go.SendMessage(function_to_exec, gameObject, SendMessageOptions.DontRequireReceiver);
     		}
     	}

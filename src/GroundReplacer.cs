@@ -11,7 +11,7 @@ public class GroundReplacer : MonoBehaviour
 		int bg_index = 0;
 		
 	    TotemDeluxeGame tdg = GameObject.Find ("_game").GetComponent <TotemDeluxeGame>();
-		if(tdg.level_type == LevelType.MAIN)
+		if(tdg.level_type == TotemLevelType.MISSION)
 		{
 			if (tdg.level_number > 38) {
 			   bg_index = 5;

@@ -121,7 +121,7 @@ public class TotemDeluxeGame : MonoBehaviour {
 		
 		int songId = 0;
 		
-		if (level_type == TotemLevelType.Mission)
+		if (level_type == TotemLevelType.MISSION)
 		{
 			if (level_number > 38)
 				songId = 3;
@@ -322,7 +322,7 @@ public class TotemDeluxeGame : MonoBehaviour {
 				
 				float finalTime = levelTime;
 				
-				if (level_type == TotemLevelType.Mission)
+				if (level_type == TotemLevelType.MISSION)
 				{
 					SetupGameComponents.SetCurrentUserMissionPlayTimes(level_number - 1, SetupGameComponents.GetCurrentUserMissionPlayTimes(level_number - 1) + 1);
 					SetupGameComponents.SetCurrentUserMissionTimesWon(level_number - 1, SetupGameComponents.GetCurrentUserMissionTimesWon(level_number - 1) + 1);
@@ -583,7 +583,7 @@ public class TotemDeluxeGame : MonoBehaviour {
 		
 		if (!gameOver)
 		{
-			if (level_type == TotemLevelType.Mission)
+			if (level_type == TotemLevelType.MISSION)
 			{
 				SetupGameComponents.SetCurrentUserMissionPlayTimes(level_number - 1, SetupGameComponents.GetCurrentUserMissionPlayTimes(level_number - 1) + 1);
 				SetupGameComponents.SetCurrentUserMissionTimesLost(level_number - 1, SetupGameComponents.GetCurrentUserMissionTimesLost(level_number - 1) + 1);
