@@ -65,7 +65,7 @@ public static class Program
 				s += string.Format(CultureInfo.InvariantCulture, " screen {0:0} {1:0}", p.x, UnityEngine.Screen.height - p.y);
 			}
 			PackedSprite sprite = g.GetComponent<PackedSprite>();
-			if (sprite != null) s += " sprite " + (sprite.anim ?? "-") + (sprite.hidden ? " hidden" : "");
+			if (sprite != null) s += " sprite " + (sprite.anim ?? "-") + " frame " + sprite.frame + (sprite.paused ? " paused" : "") + (sprite.hidden ? " hidden" : "");
 			s += "\n";
 		}
 		return s;
