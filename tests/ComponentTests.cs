@@ -47,7 +47,6 @@ public class ComponentTests : GameTest
 		Run(2);
 	}
 
-
 	[Fact]
 	public void TriggerStartsADelayThatRunsTheFlowComponents()
 	{

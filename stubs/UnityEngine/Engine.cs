@@ -200,7 +200,7 @@ namespace UnityEngine
 					{
 						Object v = f.GetValue(o) as Object;
 						Object n;
-						if (!(v is null) && map.TryGetValue(v, out n) && f.Name != "gameObject") f.SetValue(o, n);
+						if (!(v is null) && map.TryGetValue(v, out n)) f.SetValue(o, n);
 					}
 			copy.transform.rotation = rotation;
 			copy.transform.position = position;
