@@ -36,7 +36,7 @@ public class CoreSPackedButton : MonoBehaviour, ISpriteButton {
 	}
 	
 	public void ButtonOut() {
-		if(lastAction == BtAction.NONE) return;
+		if(lastAction == BtAction.NONE || lastAction == BtAction.OUT) return;
 		packedSprite.PlayAnim("out");
     	lastAction = BtAction.OUT;
 	}
@@ -65,8 +65,9 @@ public class CoreSPackedButton : MonoBehaviour, ISpriteButton {
     	for(int i = 0; i < targets.Length; i++) {
     		GameObject go = targets[i];
     		if(go == null) continue;
-    		if(this.send_variable == ButtonOutputInfo.NONE) continue;
-    		if(this.send_variable == ButtonOutputInfo.BOOL) {
+    		if(this.send_variable == ButtonOutputInfo.NONE) {
+    			go.SendMessage(function_to_exec, SendMessageOptions.DontRequireReceiver);
+    		} else if(this.send_variable == ButtonOutputInfo.BOOL) {
     			go.SendMessage(function_to_exec, sender_bool, SendMessageOptions.DontRequireReceiver);
     		} else if(this.send_variable == ButtonOutputInfo.FLOAT) {
     			go.SendMessage(function_to_exec, sender_float, SendMessageOptions.DontRequireReceiver);

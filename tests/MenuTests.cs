@@ -102,6 +102,10 @@ public class MenuTests : GameTest
 		Input.Move(p.x, UnityEngine.Screen.height - p.y);
 		Run(2);
 		Assert.Equal("over", play.anim);
+		Input.Move(900, 700);
+		Run(3);
+		Assert.Equal("out", play.anim);
+		Assert.True(play.frame > 1);
 		ClickObject("Play", 1);
 		Assert.Equal("pressed", play.anim);
 		Run(1);
@@ -109,6 +113,14 @@ public class MenuTests : GameTest
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		Run(6);
 		Assert.Equal("LevelSelect", Application.loadedLevelName);
+
+		Load("MainMenu");
+		CoreSPackedButton credits = Find<CoreSPackedButton>("Credits");
+		credits.send_variable = ButtonOutputInfo.NONE;
+		credits.function_to_exec = "ShowPreloader";
+		ClickObject("Credits");
+		Run(6);
+		Assert.Null(GameObject.Find("Play"));
 
 		Load("MainMenu");
 		ClickObject("Quit");

@@ -101,11 +101,13 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		public void SendMessage(string methodName, SendMessageOptions options) { Send(methodName, options, new object[0]); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { Send(methodName, options, new[] { value }); }
+		void Send(string methodName, SendMessageOptions options, object[] args)
 		{
 			bool found = false;
 			foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToArray())
-				if (!b.destroyed && Engine.Call(b, methodName, value)) found = true;
+				if (!b.destroyed && Engine.Call(b, methodName, args)) found = true;
 			if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
