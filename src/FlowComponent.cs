@@ -133,7 +133,7 @@ public class FlowComponent : MonoBehaviour, IFlowComponent {
 			
 		}else if(typeSelector == ObjectType.LIST){
 			
-			if(objlist[0] != null){
+			if(objlist.Length > 0){
 				GameObject[] objs = new GameObject[objlist.Length];
 				
 				int i = 0;
@@ -163,7 +163,7 @@ public class FlowComponent : MonoBehaviour, IFlowComponent {
 			return;
 		}
 		
-		if(_gameObjects_[0] == null){ return; }
+		if(_gameObjects_.Length == 0){ return; }
 		
 		foreach(GameObject go in _gameObjects_){
 			

@@ -9,6 +9,7 @@ public class FlowDynamicTrigger : FlowTrigger {
 	
 	public override void Awake(){
 		SetGameObjects();
+		SetInputGO();
 	}
 	
 	public override void Output () {
@@ -61,7 +62,7 @@ public class FlowDynamicTrigger : FlowTrigger {
 			return;
 		}
 		
-		if(_gameObjects_[0] == null){ return; }
+		if(_gameObjects_.Length == 0){ return; }
 		
 		foreach(GameObject go in _gameObjects_){
 			
@@ -122,7 +123,7 @@ public class FlowDynamicTrigger : FlowTrigger {
 			
 		}else if(typeSelector == ObjectType.LIST){
 			
-			if(objlist[0] != null){
+			if(objlist.Length > 0){
 				GameObject[] objs = new GameObject[objlist.Length];
 				
 				int i = 0;

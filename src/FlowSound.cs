@@ -14,6 +14,7 @@ public class FlowSound : MonoBehaviour, IFlowComponent {
 	// Use this for initialization
 	void Start () {
 		audioSource = GetComponent<AudioSource>() as AudioSource;
+		audioSource.volume = volume;
 		
 		if(!EditorSettings.debugMode && removed_nodebug == false){
 			transform.GetChild(0).gameObject.active = false;

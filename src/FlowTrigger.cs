@@ -126,7 +126,7 @@ public class FlowTrigger : FlowComponent {
 		
 		if(intypeSelector == ObjectType.LIST){
 			
-			if(in_objlist != null && in_objlist.Length > 0 && in_objlist[0] != null){
+			if(in_objlist != null && in_objlist.Length > 0){
 				GameObject[] objs = new GameObject[in_objlist.Length];
 				
 				int i = 0;
@@ -149,7 +149,7 @@ public class FlowTrigger : FlowComponent {
 		
 		if(_gameObjects_ == null) return;
 		
-		if(_gameObjects_[0] == null){ return; }
+		if(_gameObjects_.Length == 0){ return; }
 		
 		foreach(GameObject go in _gameObjects_){
 			

@@ -20,7 +20,7 @@ public class GetLevelSnapshot : MonoBehaviour {
 		
 		if(!started && singleton!=null) {
 			singleton.renderedTexture = new Texture2D (Screen.width, Screen.height,TextureFormat.ARGB32,false);
-			Debug.LogWarning(singleton.renderTexture.Create());
+			if(singleton.renderTexture != null) Debug.LogWarning(singleton.renderTexture.Create());
 			
 			started = true;
 		}
@@ -35,7 +35,7 @@ public class GetLevelSnapshot : MonoBehaviour {
 		
 		RenderTexture blurBuffer = RenderTexture.GetTemporary (source.width, source.height, 1001);
 		
-		Graphics.Blit(blurBuffer, singleton.renderTexture);
+		Graphics.Blit(source, singleton.renderTexture);
 		
 		singleton.renderedTexture.ReadPixels(new Rect(0, 0, source.width, source.height), 0, 0);
 		singleton.renderedTexture.Apply();

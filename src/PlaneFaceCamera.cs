@@ -12,6 +12,6 @@ public class PlaneFaceCamera : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		transform.LookAt(cameraTransform);
-		transform.RotateAround(transform.right, 90.0f);
+		transform.RotateAround(transform.right, 90.0f * Mathf.Deg2Rad);
 	}
 }

@@ -33,7 +33,7 @@ public class TotemEffectsSingleton : MonoBehaviour {
 		transform.parent = null;
 		
 		f0 = 5000f;
-		_renderTexture.hideFlags = HideFlags.HideAndDontSave;
+		if (_renderTexture != null) _renderTexture.hideFlags = HideFlags.HideAndDontSave;
 		
         DontDestroyOnLoad(gameObject);
     }
@@ -49,8 +49,8 @@ public class TotemEffectsSingleton : MonoBehaviour {
 	
 	private GetLevelSnapshot glss;
 	
-	// Update is called once per frame
-	void Update ()
+	// OnRenderObject is called once per frame, while the frame is drawn
+	void OnRenderObject ()
 	{
 		if (ll < 1)
 			ll++;

@@ -39,12 +39,14 @@ public class VelcroBlock : MonoBehaviour {
 				{
 					gameObjAL.RemoveAt(i);	
 					jointAL.RemoveAt(i);
+					Destroy(fj);
 					
 					GameObject fbbb = feedbackList[i] as GameObject;
 					
 					Destroy(fbbb);
 					
 					feedbackList.RemoveAt(i);	
+					i--;
 				}
 			}
 		}

@@ -75,6 +75,17 @@ public class ComponentTests : GameTest
 			trigger.objlist = new UnityEngine.Object[] { delay };
 			Body("ball", 10, 0, "Player");
 			Body("rock", 20, 0);
+			FlowComponent none = Obj("none", 5, 5).AddComponent<FlowComponent>();
+			none.typeSelector = ObjectType.LAYER;
+			none.intlist = new int[] { 31 };
+			GameObject c = Obj("catcher", 30, 0);
+			c.AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
+			FlowDynamicTrigger catcher = c.AddComponent<FlowDynamicTrigger>();
+			catcher.functionName = "DestroyBlockTrigger";
+			catcher.intypeSelector = ObjectType.LIST;
+			catcher.in_objlist = new UnityEngine.Object[] { GameObject.Find("ball") };
+			catcher.typeSelector = ObjectType.LIST;
+			catcher.objlist = new UnityEngine.Object[] { null, Game(TotemLevelType.MISSION, 1, 0).gameObject };
 		});
 		Run(1);
 		Assert.Null(GameObject.Find("anim"));
@@ -96,6 +107,12 @@ public class ComponentTests : GameTest
 		audio.Stop();
 		Find<FlowSound>("sound").Input();
 		Assert.False(audio.isPlaying);
+
+		MoveTo("rock", 30, 0);
+		Assert.NotNull(GameObject.Find("rock"));
+		MoveTo("ball", 30, 0);
+		Assert.Null(GameObject.Find("ball"));
+		Assert.DoesNotContain("Exception", log.ToString());
 	}
 
 	[Fact]
@@ -135,6 +152,7 @@ public class ComponentTests : GameTest
 		UnityEngine.Object.Destroy(crate.gameObject);
 		Run(20);
 		Assert.Equal(0, velcro.transform.childCount);
+		Assert.Empty(velcro.GetComponents<FixedJoint>());
 	}
 
 	static void Dress(TotemLevelType type, int level, int bg)
@@ -216,6 +234,8 @@ public class ComponentTests : GameTest
 			Assert.NotEqual(vertices[1], Find<SkinnedMeshRenderer>("skinned").sharedMesh.vertices[1]);
 			foreach (string name in new[] { "spin", "self", "plane", "text" })
 				Assert.NotEqual(1f, Math.Abs(GameObject.Find(name).transform.rotation.w));
+			Vector3 up = GameObject.Find("plane").transform.up, toCamera = new Vector3(-3, -3, -20).normalized;
+			Assert.True(up.x * toCamera.x + up.y * toCamera.y + up.z * toCamera.z > 0.99f);
 			Assert.True(Find<PackedSprite>("inflate").width > 1.1f);
 			Assert.Contains(new Vector3(7, 8, 0), GL.drawn);
 			Assert.Contains(new Vector3(4, 0, 0), GL.drawn);
@@ -253,5 +273,16 @@ public class ComponentTests : GameTest
 		Run(1);
 		Assert.True(effects.ReadyToExit());
 		Assert.Equal(1024, effects.renderedTexture.width);
+
+		// With no render texture set, as OnGUI allows.
+		Engine.Reset();
+		Build(() =>
+		{
+			Obj("Main Camera", 0, 0).AddComponent<Camera>().tag = "MainCamera";
+			Obj("effects", 0, 0).AddComponent<TotemEffectsSingleton>();
+		});
+		Run(103);
+		Assert.True(Find<TotemEffectsSingleton>("effects").ReadyToExit());
+		Assert.DoesNotContain("Error", log.ToString());
 	}
 }

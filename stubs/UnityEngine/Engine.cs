@@ -17,6 +17,7 @@ namespace UnityEngine
 		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		static List<Routine> routines = new List<Routine>();
 		static bool building;
+		internal static bool drawing;
 		static string pendingScene;
 		static AsyncOperation pendingOp;
 		public static int frameCount;
@@ -80,10 +81,12 @@ namespace UnityEngine
 			foreach (Routine r in routines.ToArray()) Resume(r);
 			Each("LateUpdate");
 			GL.drawn.Clear();
+			drawing = true;
 			Each("OnRenderObject");
 			Each("OnDrawGizmos");
 			RenderTexture source = new RenderTexture(Screen.width, Screen.height, 24), destination = new RenderTexture(Screen.width, Screen.height, 24);
 			foreach (Behaviour b in Running()) if (b.GetComponent<Camera>() != null) Call(b, "OnRenderImage", source, destination);
+			drawing = false;
 			GUI.BeginFrame();
 			Each("OnGUI");
 			Input.EndFrame();

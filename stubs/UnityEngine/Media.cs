@@ -105,8 +105,12 @@ namespace UnityEngine
 	{
 		Color[] pixels;
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; pixels = new Color[width * height]; }
-		// Copies the rendered frame; the stand-in renders a blank one.
-		public void ReadPixels(Rect source, int destX, int destY) { pixels = new Color[width * height]; }
+		// Copies the rendered frame, which is there only while a frame is drawn; the stand-in renders a blank one.
+		public void ReadPixels(Rect source, int destX, int destY)
+		{
+			if (!Engine.drawing) Debug.LogError("ReadPixels called outside the drawing of a frame");
+			pixels = new Color[width * height];
+		}
 		public void Apply() { }
 		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
 	}
