@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Jobs 16 to 20: components that a level's scene holds, each on the few objects it looks up.
+// Components that a level's scene holds, each on the few objects it looks up.
 public class ComponentTests : GameTest
 {
 	static void Build(Action build)

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 21: the helpers.
+// The helpers.
 public class HelperTests : GameTest
 {
 	[Fact]

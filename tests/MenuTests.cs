@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1 to 5, 12 and 13: the start, the profiles, the menus and level select.
+// The start, the profiles, the menus and level select.
 public class MenuTests : GameTest
 {
 	[Fact]

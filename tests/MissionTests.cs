@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 6 to 11: playing, winning and losing a mission, pause, music and achievements, and the
+// Playing, winning and losing a mission, pause, music and achievements, and the
 // progress that lands in the current profile.
 public class MissionTests : GameTest
 {

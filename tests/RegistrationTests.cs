@@ -6,7 +6,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// Jobs 14 and 15: the registration screen against the licence gateway stand-in, and CoreDRM.
+// The registration screen against the licence gateway stand-in, and CoreDRM.
 public class RegistrationTests : GameTest
 {
 	static int StartGateway(out TcpListener listener)
