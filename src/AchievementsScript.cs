@@ -15,10 +15,10 @@ public class AchievementsScript : MonoBehaviour {
 		audio.volume = SetupGameComponents.GetCurrentUserKeyFloat("sound_music");
 		audio.Play();
 		
-		string[] achivements = SetupGameComponents.GetCurrentUserKeyString("game_achievements").Split("#"[0]);
+		string[] achievements = SetupGameComponents.GetCurrentUserKeyString("game_achievements").Split("#"[0]);
 		
 		for(int i = 0; i < ac_sprites.Length; i++) {
-			int a = System.Convert.ToInt32(achivements[i]);
+			int a = System.Convert.ToInt32(achievements[i]);
 			
 			if(a == 1) {
 				ac_sprites[i].PlayAnim(i, 1);

@@ -74,8 +74,8 @@ public class CreateUserMenu : MonoBehaviour
 			GUI.Label(new Rect(processTitlePos.x - 150, (Screen.height - processTitlePos.y)-15, 300, 30), 
 				((_mode == CreateUserMode.NEW) ? "NEW PLAYER PROFILE" : "EDIT PLAYER PROFILE"));
 				
-			Vector3 poskotype = camera.WorldToScreenPoint(lb_typeusername.position);
-			GUI.Label(new Rect(poskotype.x - 150, (Screen.height - poskotype.y)-15, 300, 30), "Alias:");
+			Vector3 postypeusername = camera.WorldToScreenPoint(lb_typeusername.position);
+			GUI.Label(new Rect(postypeusername.x - 150, (Screen.height - postypeusername.y)-15, 300, 30), "Alias:");
 			
 			Vector3 posname = camera.WorldToScreenPoint(lb_namefield.position);
 			_namefield_text = GUI.TextField(new Rect(posname.x - 150, (Screen.height - posname.y)-15, 300, 30), _namefield_text);

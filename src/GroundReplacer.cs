@@ -3,8 +3,8 @@ using UnityEngine;
 public class GroundReplacer : MonoBehaviour
 {
 	public PhysicMaterial[] bgmaterials;
-	private int bg9 = 0;
-	bool plaid = true;
+	private int anim_index = 0;
+	bool playPending = true;
 	
 	 void Start ()
 	{
@@ -33,17 +33,17 @@ public class GroundReplacer : MonoBehaviour
 			bg_index = tdg.bg_select;
 		}
 
-	    bg9 = bg_index;
+	    anim_index = bg_index;
 		collider.material = bgmaterials[bg_index];
 	}
 	
 	void Update ()
 	{
-		if(plaid) 
+		if(playPending) 
 		{
-		  PackedSprite rico = GetComponent <PackedSprite>();
-		  rico.PlayAnim(bg9,0);
-			plaid = false;
+		  PackedSprite sprite = GetComponent <PackedSprite>();
+		  sprite.PlayAnim(anim_index,0);
+			playPending = false;
 		}
 	}
 }

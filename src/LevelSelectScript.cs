@@ -89,19 +89,19 @@ public class LevelSelectScript : MonoBehaviour {
 		if(currentPanel == LSPANEL.MISSION)
 		{
 		levels_scroll = GUI.BeginScrollView(new Rect(205,42,580,543),levels_scroll,new Rect(0,0,560,Mathf.Ceil(tex_mission_solved.Length/4f)*138));
-		float yyy = 0;
-		float xxx = 0;
+		float xpos = 0;
+		float ypos = 0;
 		for(int i = 0; i< tex_mission_solved.Length ; i++ )
 		{
-			if(yyy>=415)
+			if(xpos>=415)
 			{
-				yyy = 0;
-				xxx+=138;
+				xpos = 0;
+				ypos+=138;
 			}
 			
-			DrawLevelData(yyy,xxx,"Mission Level",i,LSLTYPE.MISSION,null,null);
+			DrawLevelData(xpos,ypos,"Mission Level",i,LSLTYPE.MISSION,null,null);
 			
-			yyy+=138;
+			xpos+=138;
 		}
 		GUI.EndScrollView();
 		}

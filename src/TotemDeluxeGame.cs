@@ -44,7 +44,7 @@ public class TotemDeluxeGame : MonoBehaviour {
 	protected bool gameWonCheck;
 	protected bool gameWon;
 	protected float gameOverDelay;
-	protected float gameWonCkeckDelay;
+	protected float gameWonCheckDelay;
 	protected float gameWonDelay;
 	
 	public string nextLevel;
@@ -81,7 +81,7 @@ public class TotemDeluxeGame : MonoBehaviour {
 	protected Vector3 _defaultCamPos = new Vector3(0f, 9.5f, -20f);
 	protected Vector3 _defaultBgPos = new Vector3(0f, 17f, 2f);
 	
-	protected int play1 = 10;
+	protected int musicDelayFrames = 10;
 	protected float sound_efx_volume = 0.1f;
 	
 	public bool gamePaused
@@ -168,13 +168,13 @@ public class TotemDeluxeGame : MonoBehaviour {
 	
 	void Update ()
 	{
-		if (play1 > 0)
+		if (musicDelayFrames > 0)
 		{
-			play1--;
-			if (play1 == 0)
+			musicDelayFrames--;
+			if (musicDelayFrames == 0)
 			{
 				InitMusic();
-				play1 = -10;
+				musicDelayFrames = -10;
 			}
 		}
 		
@@ -309,9 +309,9 @@ public class TotemDeluxeGame : MonoBehaviour {
 			}
 			
 			if (idolsStill)
-				gameWonCkeckDelay += Time.deltaTime;
+				gameWonCheckDelay += Time.deltaTime;
 			
-			if (gameWonCkeckDelay > 1f)
+			if (gameWonCheckDelay > 1f)
 			{
 				gameWon_sprite.Hide(false);
 				gameWon_sprite.PlayAnim(0);

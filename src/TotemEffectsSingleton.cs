@@ -45,17 +45,17 @@ public class TotemEffectsSingleton : MonoBehaviour {
 	
 	}
 	
-	private int ll = -100;
+	private int snapshotDelay = -100;
 	
-	private GetLevelSnapshot glss;
+	private GetLevelSnapshot levelSnapshot;
 	
 	// OnRenderObject is called once per frame, while the frame is drawn
 	void OnRenderObject ()
 	{
-		if (ll < 1)
-			ll++;
+		if (snapshotDelay < 1)
+			snapshotDelay++;
 		
-		if (ll == 0)
+		if (snapshotDelay == 0)
 		{
 			
 			GetSnapshot();
@@ -66,9 +66,9 @@ public class TotemEffectsSingleton : MonoBehaviour {
 	public void GetSnapshot()
 	{
 			 
-			GameObject secondaryCamera = GameObject.FindGameObjectWithTag("MainCamera");
-			glss = secondaryCamera.AddComponent<GetLevelSnapshot>();
-			glss.singleton = this;
+			GameObject mainCamera = GameObject.FindGameObjectWithTag("MainCamera");
+			levelSnapshot = mainCamera.AddComponent<GetLevelSnapshot>();
+			levelSnapshot.singleton = this;
 		
 		
 		renderedTexture = new Texture2D(Screen.width, Screen.height, TextureFormat.ARGB32, false);
@@ -81,7 +81,7 @@ renderedTexture.Apply();
 	
 	public bool ReadyToExit()
 	{
-		return glss.ready;
+		return levelSnapshot.ready;
 	}
    
 	

@@ -41,9 +41,9 @@ public class VelcroBlock : MonoBehaviour {
 					jointAL.RemoveAt(i);
 					Destroy(fj);
 					
-					GameObject fbbb = feedbackList[i] as GameObject;
+					GameObject feedback = feedbackList[i] as GameObject;
 					
-					Destroy(fbbb);
+					Destroy(feedback);
 					
 					feedbackList.RemoveAt(i);	
 					i--;
@@ -57,26 +57,26 @@ public class VelcroBlock : MonoBehaviour {
 	void OnCollisionEnter (Collision collision)
 	{
 			Debug.Log("COL");
-		GameObject origin1 = null;
+		GameObject origin = null;
 		if (collision.gameObject.tag == "idolCollider")
 		{
-			origin1 = collision.gameObject.transform.parent.gameObject;
+			origin = collision.gameObject.transform.parent.gameObject;
 		}
 		else if (collision.gameObject.tag == "destroyBlock" || collision.gameObject.tag == "velcroBlock" || 
 				collision.gameObject.tag == "persistentBlock" || collision.gameObject.tag == "explosiveBlock" || 
 				collision.gameObject.tag == "idol")
-			origin1 = collision.gameObject;	
+			origin = collision.gameObject;	
 		else if (collision.gameObject.tag == "explosiveBlock_child" || collision.gameObject.tag == "destroyBlock_child" || collision.gameObject.tag == "persistentBlock_child")
-			origin1 = collision.gameObject;
+			origin = collision.gameObject;
 		else {
 		Debug.Log("COL: " + collision.gameObject.tag);
 			return;
 		}
 		
-		if (InVelcroPool(origin1))
+		if (InVelcroPool(origin))
 			return;
 		
-		if (origin1.rigidbody == null)
+		if (origin.rigidbody == null)
 			return;
 		
 		FixedJoint joint = gameObject.AddComponent<FixedJoint>();
@@ -84,20 +84,20 @@ public class VelcroBlock : MonoBehaviour {
 			Vector3 lp = collision.contacts[0].point;
 			lp.z = -0.1f;
 			
-			GameObject cclone = Instantiate(feedbackPrefab, lp, Quaternion.identity) as GameObject;
-			PackedSprite psp = cclone.GetComponent<PackedSprite>();
+			GameObject feedbackClone = Instantiate(feedbackPrefab, lp, Quaternion.identity) as GameObject;
+			PackedSprite psp = feedbackClone.GetComponent<PackedSprite>();
 			SpriteManager sm = GameObject.FindGameObjectWithTag("SPRITEMANAGER0").GetComponent<SpriteManager>();
 			psp.manager = GameObject.FindGameObjectWithTag("SPRITEMANAGER0").GetComponent<SpriteManager>();
 			
-			sm.AddSprite(cclone);
+			sm.AddSprite(feedbackClone);
 			psp.InitUVs();
-			cclone.transform.parent = transform;
+			feedbackClone.transform.parent = transform;
 		
-		joint.connectedBody = origin1.GetComponent<Rigidbody>();
+		joint.connectedBody = origin.GetComponent<Rigidbody>();
 		
 		jointAL.Add(joint);
-		gameObjAL.Add(origin1);
-		feedbackList.Add(cclone);
+		gameObjAL.Add(origin);
+		feedbackList.Add(feedbackClone);
 	}
 	
 	protected bool InVelcroPool(GameObject gameObject)
