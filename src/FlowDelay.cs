@@ -44,8 +44,6 @@ public class FlowDelay : FlowComponent {
 				Debug.LogWarning("DELAY COMPONENT FINISHED!");
 				completed = true;
 			}
-			
-			float seconds = Mathf.Round(time0 * 10.0f) / 10.0f;
 		}
 	}
 	

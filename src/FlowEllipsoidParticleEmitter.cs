@@ -15,7 +15,7 @@ public class FlowEllipsoidParticleEmitter : MonoBehaviour, IFlowComponent {
 	
 	public void Input () 
 	{
-		ParticleEmitter particleEmitter = GetComponent<ParticleEmitter>() as ParticleEmitter;
+		ParticleEmitter particleEmitter = GetComponent<ParticleEmitter>();
 		particleEmitter.emit = true;
 	}
 		

@@ -13,7 +13,7 @@ public class FlowSound : MonoBehaviour, IFlowComponent {
 	
 	// Use this for initialization
 	void Start () {
-		audioSource = GetComponent<AudioSource>() as AudioSource;
+		audioSource = GetComponent<AudioSource>();
 		audioSource.volume = volume;
 		
 		if(!EditorSettings.debugMode && removed_nodebug == false){

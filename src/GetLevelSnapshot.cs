@@ -33,14 +33,10 @@ public class GetLevelSnapshot : MonoBehaviour {
 			return;	
 		}
 		
-		RenderTexture blurBuffer = RenderTexture.GetTemporary (source.width, source.height, 1001);
-		
 		Graphics.Blit(source, singleton.renderTexture);
 		
 		singleton.renderedTexture.ReadPixels(new Rect(0, 0, source.width, source.height), 0, 0);
 		singleton.renderedTexture.Apply();
-		
-		RenderTexture.ReleaseTemporary (blurBuffer);
 		
 		Graphics.Blit (source, destination);
 		

@@ -119,8 +119,6 @@ namespace UnityEngine
 	{
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
 		public bool Create() { return true; }
-		public static RenderTexture GetTemporary(int width, int height, int depth) { return new RenderTexture(width, height, depth); }
-		public static void ReleaseTemporary(RenderTexture texture) { }
 	}
 
 	public static class Graphics
