@@ -261,7 +261,7 @@ public class ComponentTests : GameTest
 		Build(() =>
 		{
 			Obj("Main Camera", 0, 0).AddComponent<Camera>().tag = "MainCamera";
-			Obj("effects", 0, 0).AddComponent<TotemEffectsSingleton>()._renderTexture = new RenderTexture(1024, 768, 24);
+			Obj("effects", 0, 0).AddComponent<TotemEffectsSingleton>()._renderTexture = new RenderTexture(UnityEngine.Screen.width, UnityEngine.Screen.height, 24);
 		});
 		TotemEffectsSingleton effects = Find<TotemEffectsSingleton>("effects");
 		Run(99);
@@ -272,7 +272,7 @@ public class ComponentTests : GameTest
 		Assert.False(effects.ReadyToExit());
 		Run(1);
 		Assert.True(effects.ReadyToExit());
-		Assert.Equal(1024, effects.renderedTexture.width);
+		Assert.Equal(UnityEngine.Screen.width, effects.renderedTexture.width);
 
 		// With no render texture set, as OnGUI allows.
 		Engine.Reset();

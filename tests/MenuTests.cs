@@ -136,7 +136,7 @@ public class MenuTests : GameTest
 		SetupGameComponents.SetCurrentUserMissionPlayTimes(1, 4);
 		SetupGameComponents.SetCurrentUserMissionRecord(1, 12.34f);
 		Load("LevelSelect");
-		Assert.Equal(50, GUI.controls.Count(c => c.kind == "box" && c.text.StartsWith("Level ")));
+		Assert.Equal(Scenes.Missions, GUI.controls.Count(c => c.kind == "box" && c.text.StartsWith("Level ")));
 		Assert.Equal(47, GUI.controls.Count(c => c.text == "levels/locked"));
 		Assert.True(Shows("Best time: 12.3") && Shows("Play count: 4"));
 		Click("Level 4");
