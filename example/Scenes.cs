@@ -5,7 +5,7 @@ using UnityEngine;
 
 public static class Scenes
 {
-	public const int Missions = 50;
+	public const int Missions = SetupGameComponents.MISSION_COUNT;
 
 	public static void Register()
 	{

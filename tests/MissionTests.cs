@@ -168,7 +168,7 @@ public class MissionTests : GameTest
 	{
 		SetupGameComponents.SetCurrentUserAchievement(3, true);
 		Load("Achievements");
-		PackedSprite[] sprites = Enumerable.Range(0, 10).Select(i => Find<PackedSprite>("achievement" + i)).ToArray();
+		PackedSprite[] sprites = Enumerable.Range(0, SetupGameComponents.ACHIEVEMENT_COUNT).Select(i => Find<PackedSprite>("achievement" + i)).ToArray();
 		Assert.All(sprites, s => Assert.True(s.paused));
 		Assert.Equal(new[] { "3" }, sprites.Where(s => s.frame == 1).Select(s => s.anim));
 		Click("back");
